@@ -1,0 +1,5 @@
+-- Provinces (ParentId 0), their cities and their districts.
+CREATE TABLE IF NOT EXISTS Area (AreaId INTEGER PRIMARY KEY, ParentId INT NOT NULL, Province NVARCHAR(50) NOT NULL);
+-- A district's shipping: one row per warehouse and transfer way; LimitTime in hours.
+CREATE TABLE IF NOT EXISTS AreaExpress (AreaId INT NOT NULL, warehouseName NVARCHAR(50) NOT NULL, Transferway NVARCHAR(20) NOT NULL,
+    LimitTime INT NOT NULL, IsReplacement BIT NOT NULL, IsPos BIT NOT NULL, remark NVARCHAR(200), transferprice DECIMAL(10,2) NOT NULL);

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Selnotec.Mvc.MvcApplication" Language="C#" %>

@@ -1,0 +1,20 @@
+using System.Web.Mvc;
+using System.Web.Routing;
+using Selnotec.www.DatasInfo;
+
+namespace Selnotec.Mvc
+{
+    public class MvcApplication : System.Web.HttpApplication
+    {
+        public static void RegisterRoutes(RouteCollection routes)
+        {
+            routes.MapRoute("Default", "{controller}/{action}/{id}", new { id = UrlParameter.Optional });
+        }
+
+        protected void Application_Start()
+        {
+            DbHelper.CreateDatabase();
+            RegisterRoutes(RouteTable.Routes);
+        }
+    }
+}
