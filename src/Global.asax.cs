@@ -13,6 +13,7 @@ namespace Selnotec.Mvc
 
         protected void Application_Start()
         {
+            log4net.Config.XmlConfigurator.Configure();
             DbHelper.CreateDatabase();
             RegisterRoutes(RouteTable.Routes);
         }

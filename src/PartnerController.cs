@@ -56,7 +56,7 @@ public class PartnerController : Controller
         qsSB.AppendFormat("username={0}&ts={1}&sign={2}&r_url={3}", un, ts, sign, UpperUrlEncode(r_urlSB.ToString()));
         // The whole query string is encoded again, so r_url inside it ends up encoded twice.
         string qs = UpperUrlEncode(qsSB.ToString());
-        string sUrl = string.Format("https://reg.163.com/services/partner/verifyURL?qs={0}", qs);
+        string sUrl = string.Format("{0}?qs={1}", System.Configuration.ConfigurationManager.AppSettings["163VerifyURL"], qs);
         var res_str = GetWebPage(sUrl, Encoding.UTF8);
         // Only a body of exactly "200" after trimming counts as verified. GetWebPage returns
         // "Error" on any failure.

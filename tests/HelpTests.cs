@@ -8,7 +8,7 @@ namespace Selnotec.Tests
     {
         static HelpTests()
         {
-            Site.Execute("DELETE FROM AreaExpress WHERE AreaId > 9000; DELETE FROM Area WHERE AreaId > 9000");
+            Site.Execute("DELETE FROM AreaExpress WHERE AreaId > @p0; DELETE FROM Area WHERE AreaId > @p0", 9000);
             Site.Insert("Area", 9001, 0, "P9");
             Site.Insert("Area", 9002, 9001, "C9");
             Site.Insert("Area", 9003, 9002, "D9");

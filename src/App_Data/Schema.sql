@@ -3,3 +3,5 @@ CREATE TABLE IF NOT EXISTS Area (AreaId INTEGER PRIMARY KEY, ParentId INT NOT NU
 -- A district's shipping: one row per warehouse and transfer way; LimitTime in hours.
 CREATE TABLE IF NOT EXISTS AreaExpress (AreaId INT NOT NULL, warehouseName NVARCHAR(50) NOT NULL, Transferway NVARCHAR(20) NOT NULL,
     LimitTime INT NOT NULL, IsReplacement BIT NOT NULL, IsPos BIT NOT NULL, remark NVARCHAR(200), transferprice DECIMAL(10,2) NOT NULL);
+CREATE TABLE IF NOT EXISTS Users (UserId INTEGER PRIMARY KEY, UserType INT NOT NULL, UserName NVARCHAR(100) NOT NULL UNIQUE,
+    UserPwd NVARCHAR(50) NOT NULL, WebSourceUserName NVARCHAR(50), LastLoginIP NVARCHAR(50));
