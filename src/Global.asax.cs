@@ -1,5 +1,7 @@
 using System.Web.Mvc;
 using System.Web.Routing;
+using Selnotec.Common;
+using Selnotec.Services.Products.ForSale;
 using Selnotec.www.DatasInfo;
 
 namespace Selnotec.Mvc
@@ -15,6 +17,7 @@ namespace Selnotec.Mvc
         {
             log4net.Config.XmlConfigurator.Configure();
             DbHelper.CreateDatabase();
+            ServiceLocator.Register<IStyleService>(new StyleService());
             RegisterRoutes(RouteTable.Routes);
         }
     }

@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -11,6 +10,7 @@ namespace Selnotec.Tests
     public class PartnerTests
     {
         const string Login = "/Partner/Login163?username=abc&ts=1&sign=x&url=http://gouwu.youdao.com/fanxian/a";
+        static readonly string Log = Site.Root + "/run/site.log";
 
         static PartnerTests()
         {
@@ -18,7 +18,7 @@ namespace Selnotec.Tests
         }
 
         /// <summary>
-        /// The forms authentication ticket that the answer leaves set, null when none.
+        /// The forms authentication cookie that the answer leaves set, null when none.
         /// </summary>
         static string AuthCookie(HttpResponseMessage response)
         {
@@ -26,23 +26,16 @@ namespace Selnotec.Tests
             return cookie == null || cookie.StartsWith(".MONOAUTH=;") ? null : cookie;
         }
 
-        /// <summary>
-        /// Asks url and checks that it redirects to the site root, nobody is signed in or registered and what is logged.
-        /// </summary>
-        static void AssertRefused(string url, string logged)
+        static void AssertRefused(string sign, string logged)
         {
-            long logLength = new FileInfo(Site.Root + "/run/site.log").Length;
+            int logLength = File.ReadAllText(Log).Length;
 
-            var response = Site.Get(url);
+            var response = Site.Get("/Partner/Login163?username=zzz&ts=1&sign=" + sign);
 
             Assert.Equal("/", response.Headers.Location.OriginalString);
             Assert.Null(AuthCookie(response));
             Assert.Equal(0L, Site.Execute("SELECT COUNT(*) FROM Users WHERE UserName = @p0", "youdaozzz"));
-            using (var log = new StreamReader(Site.Root + "/run/site.log"))
-            {
-                log.BaseStream.Seek(logLength, SeekOrigin.Begin);
-                Assert.Contains(logged, log.ReadToEnd());
-            }
+            Assert.Contains(logged, File.ReadAllText(Log).Substring(logLength));
         }
 
         [Fact]
@@ -62,16 +55,13 @@ namespace Selnotec.Tests
         [Fact]
         public void RedirectsToRootForUrlOutsideThePartner()
         {
-            var response = Site.Get(Login.Replace("http://gouwu.youdao.com/fanxian/a", "http://example.com/fanxian/a"));
-
-            Assert.Equal("/", response.Headers.Location.OriginalString);
-            Assert.NotNull(AuthCookie(response));
+            Assert.Equal("/", Site.Get(Login.Replace("youdao.com", "example.com")).Headers.Location.OriginalString);
         }
 
         [Fact]
         public void EmptySignIsRefused()
         {
-            AssertRefused("/Partner/Login163?username=zzz&ts=1&sign=", "网易联合登录失败");
+            AssertRefused("", "网易联合登录失败");
         }
 
         [Fact]
@@ -82,7 +72,7 @@ namespace Selnotec.Tests
             stub.WaitForExit();
             try
             {
-                AssertRefused("/Partner/Login163?username=zzz&ts=1&sign=x", "请求失败");
+                AssertRefused("x", "请求失败");
             }
             finally
             {

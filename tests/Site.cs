@@ -51,12 +51,12 @@ namespace Selnotec.Tests
             Execute("INSERT INTO " + table + " VALUES (" + string.Join(",", values.Select((v, i) => "@p" + i)) + ")", values);
         }
 
-        public static HttpResponseMessage Get(string url, string cookie = null)
+        public static HttpResponseMessage Get(string url, string header = null, string value = null)
         {
             var request = new HttpRequestMessage(HttpMethod.Get, url);
-            if (cookie != null)
+            if (header != null)
             {
-                request.Headers.Add("Cookie", cookie);
+                request.Headers.Add(header, value);
             }
             try
             {
