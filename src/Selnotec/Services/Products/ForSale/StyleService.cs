@@ -10,7 +10,7 @@ namespace Selnotec.Services.Products.ForSale
     {
         private static List<ProductDTO> GetProducts(string condition, params object[] args)
         {
-            return (from dr in DbHelper.ExecuteDataTable("SELECT * FROM Product WHERE " + condition + " ORDER BY ProductId", args).AsEnumerable()
+            return (from dr in DbHelper.ExecuteDataTable("SELECT * FROM Product WHERE " + condition, args).AsEnumerable()
                     select new ProductDTO
                     {
                         ProductId = dr.Field<string>("ProductId"), StyleId = dr.Field<int>("StyleId"),
@@ -25,8 +25,10 @@ namespace Selnotec.Services.Products.ForSale
 
         public ProductPeripheralDTO GetProductPeripheral(string productId, string productType, int count, IList<string> browsedProductIds)
         {
-            var products = GetProducts("ProductId <> @p0 AND ProductType = @p1", productId, productType);
-            return new ProductPeripheralDTO { Products = products.Where(p => !browsedProductIds.Contains(p.ProductId)).Take(count).ToList() };
+            // The browsed ids are @p3, @p4 ...
+            string browsed = string.Join(", ", browsedProductIds.Select((id, i) => "@p" + (i + 3)));
+            var args = new object[] { productId, productType, count }.Concat(browsedProductIds).ToArray();
+            return new ProductPeripheralDTO { Products = GetProducts("ProductId <> @p0 AND ProductType = @p1 AND ProductId NOT IN (" + browsed + ") ORDER BY ProductId LIMIT @p2", args) };
         }
 
         public StyleAndProductDTO GetStyleAndProductDTOByProductId(string productId, string productType)
@@ -42,7 +44,7 @@ namespace Selnotec.Services.Products.ForSale
 
         public StylePeripheralDTO GetStylePeripheral(int styleId)
         {
-            return new StylePeripheralDTO { Products = GetProducts("StyleId = @p0", styleId) };
+            return new StylePeripheralDTO { Products = GetProducts("StyleId = @p0 ORDER BY ProductId", styleId) };
         }
     }
 }
