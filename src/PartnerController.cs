@@ -65,7 +65,7 @@ public class PartnerController : Controller
             string src = "youdao";
             // Accounts from this partner use the name "youdao" followed by the partner username,
             // e.g. "youdaoabc" for "abc".
-            string email = string.Format("{1}{0}", un, src);
+            string email = string.Format("{0}{1}", src, un);
 
             //验证该邮箱地址是否已经被注册:
             int userid = HP.GetUserIdByEmail(email);
@@ -86,7 +86,7 @@ public class PartnerController : Controller
             var u = new Selnotec.www.DatasInfo.DataLayer.DataClasses.Users() { UserType = 0, UserName = username1, UserPwd = password, WebSourceUserName = src  };
             bool bresult = Selnotec.www.Rules.Users.Users.Reg(u);
             // If registration fails, the user is still redirected but is not logged in.
-            if (bresult == true)
+            if (bresult)
             {
                 UserLogin.UserLoginMethod(u.UserName, password, Selnotec.PMethod.Users.getUserHostAddress());
             }
