@@ -178,9 +178,9 @@ namespace Selnotec.Mvc.Controllers
                 lg = productArray.Length;
             for (int i = 0; i < lg; i++)
             {
-                if (productArray[i].ToString() != productId)
+                if (productArray[i] != productId)
                 {
-                    productIdList += productArray[i].ToString() + ",";
+                    productIdList += productArray[i] + ",";
                 }
             }
             // When the old list was empty, Split returns one "" element, so the loop leaves ","
@@ -210,7 +210,7 @@ namespace Selnotec.Mvc.Controllers
             if (Request.Cookies["VisitedCookies"] != null)
             {
                 HttpCookie cookie = Request.Cookies["VisitedCookies"];
-                productCode = (cookie.Value != null) ? cookie.Value.ToString() : "";
+                productCode = (cookie.Value != null) ? cookie.Value : "";
                 // The request cookie is sent back already expired. setCookieValue later adds a
                 // fresh cookie with the same name and a one-month expiry.
                 cookie.Expires = DateTime.Now.AddMonths(-1);
